@@ -110,10 +110,9 @@ namespace BelbeTia.CALTATO
 
         public unsafe GPConn()
         {
-            // The native handle slot is allocated as exactly 4 bytes and zeroed through an int
-            // write, so it only holds a 32-bit pointer; a 64-bit process would overrun it.
-            conn = (IntPtr*)Marshal.AllocHGlobal(4);
-            (*(int*)conn) = 0;
+            // The native handle slot holds a pointer, so it is allocated and zeroed at pointer size.
+            conn = (IntPtr*)Marshal.AllocHGlobal(IntPtr.Size);
+            (*conn) = IntPtr.Zero;
         }
 
         /// <summary>
