@@ -96,6 +96,149 @@ namespace BelbeTia.CALTATO
 
         [DllImport("GPUnmanaged", CallingConvention = CallingConvention.Cdecl)]
         private unsafe static extern int gpSkipFile(IntPtr* conn, int transfer, int index);    
+
+        [DllImport("GPUnmanaged", CallingConvention = CallingConvention.Cdecl)]
+        private unsafe static extern int gpSetCallback(IntPtr* conn, int callback, GPNativeCB func, IntPtr param);
+        #endregion
+
+        #region Native callbacks
+        /// <summary>
+        /// The native form of every callback: param is the GCHandle of the GPConn that registered it,
+        /// and arg points to the struct of that callback's kind.
+        /// </summary>
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        private delegate void GPNativeCB(IntPtr connection, IntPtr arg, IntPtr param);
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct GPErrorArg
+        {
+            public int result, errorCode;
+            public string errorString;
+            public byte fatal;
+        }
+
+        /// <summary>
+        /// The arg of a buddy request, UTM or message; date is in seconds since 1970-01-01 UTC.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        private struct GPBuddyTextArg
+        {
+            public int profile;
+            public long date;
+            public string text;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct GPBuddyStatusArg
+        {
+            public int profile;
+            public long date;
+            public int index;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct GPBuddyAuthArg
+        {
+            public int profile;
+            public long date;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct GPGameInviteArg
+        {
+            public int profile, productID;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct GPTransferArg
+        {
+            public int transfer, type, index, num;
+            public string message;
+        }
+
+        /// <summary>
+        /// One instance per global callback kind, in the order the native side numbers them, kept
+        /// alive for the process so that their native pointers stay valid.
+        /// </summary>
+        private static readonly GPNativeCB[] nativeCallbacks =
+        {
+            ErrorCallback, BuddyRequestCallback, BuddyStatusCallback, BuddyUtmCallback,
+            BuddyMessageCallback, BuddyAuthCallback, GameInviteCallback, TransferCallback
+        };
+
+        private static GPConn Target(IntPtr param)
+        {
+            return (GPConn)GCHandle.FromIntPtr(param).Target;
+        }
+
+        private static DateTime Date(long date)
+        {
+            return DateTime.UnixEpoch.AddSeconds(date);
+        }
+
+        private static void ErrorCallback(IntPtr connection, IntPtr arg, IntPtr param)
+        {
+            GPConn gpc = Target(param);
+            GPErrorArg a = Marshal.PtrToStructure<GPErrorArg>(arg);
+            if (gpc.errorCallback != null)
+                gpc.errorCallback(gpc, (GPResult)a.result, a.errorCode, a.errorString, a.fatal != 0);
+        }
+
+        private static void BuddyRequestCallback(IntPtr connection, IntPtr arg, IntPtr param)
+        {
+            GPConn gpc = Target(param);
+            GPBuddyTextArg a = Marshal.PtrToStructure<GPBuddyTextArg>(arg);
+            if (gpc.buddyRequestCallback != null)
+                gpc.buddyRequestCallback(gpc, a.profile, Date(a.date), a.text);
+        }
+
+        private static void BuddyStatusCallback(IntPtr connection, IntPtr arg, IntPtr param)
+        {
+            GPConn gpc = Target(param);
+            GPBuddyStatusArg a = Marshal.PtrToStructure<GPBuddyStatusArg>(arg);
+            if (gpc.buddyStatusCallback != null)
+                gpc.buddyStatusCallback(gpc, a.profile, Date(a.date), a.index);
+        }
+
+        private static void BuddyUtmCallback(IntPtr connection, IntPtr arg, IntPtr param)
+        {
+            GPConn gpc = Target(param);
+            GPBuddyTextArg a = Marshal.PtrToStructure<GPBuddyTextArg>(arg);
+            if (gpc.buddyUtmCallback != null)
+                gpc.buddyUtmCallback(gpc, a.profile, Date(a.date), a.text);
+        }
+
+        private static void BuddyMessageCallback(IntPtr connection, IntPtr arg, IntPtr param)
+        {
+            GPConn gpc = Target(param);
+            GPBuddyTextArg a = Marshal.PtrToStructure<GPBuddyTextArg>(arg);
+            if (gpc.buddyMessageCallback != null)
+                gpc.buddyMessageCallback(gpc, a.profile, Date(a.date), a.text);
+        }
+
+        private static void BuddyAuthCallback(IntPtr connection, IntPtr arg, IntPtr param)
+        {
+            GPConn gpc = Target(param);
+            GPBuddyAuthArg a = Marshal.PtrToStructure<GPBuddyAuthArg>(arg);
+            if (gpc.buddyAuthCallback != null)
+                gpc.buddyAuthCallback(gpc, a.profile, Date(a.date));
+        }
+
+        private static void GameInviteCallback(IntPtr connection, IntPtr arg, IntPtr param)
+        {
+            GPConn gpc = Target(param);
+            GPGameInviteArg a = Marshal.PtrToStructure<GPGameInviteArg>(arg);
+            if (gpc.gameInviteCallback != null)
+                gpc.gameInviteCallback(gpc, a.profile, a.productID);
+        }
+
+        private static void TransferCallback(IntPtr connection, IntPtr arg, IntPtr param)
+        {
+            GPConn gpc = Target(param);
+            GPTransferArg a = Marshal.PtrToStructure<GPTransferArg>(arg);
+            if (gpc.transferCallback != null)
+                gpc.transferCallback(gpc, a.transfer, (GPTransferCallbackType)a.type, a.index, a.num, a.message);
+        }
         #endregion
 
         #region Interface functions
@@ -113,6 +256,16 @@ namespace BelbeTia.CALTATO
             // The native handle slot holds a pointer, so it is allocated and zeroed at pointer size.
             conn = (IntPtr*)Marshal.AllocHGlobal(IntPtr.Size);
             (*conn) = IntPtr.Zero;
+            // The global callbacks find this GPConn again through the handle.
+            handle = GCHandle.Alloc(this);
+            for (int kind = 0; kind < nativeCallbacks.Length; kind++)
+            {
+                GPResult ret = (GPResult)gpSetCallback(conn, kind, nativeCallbacks[kind], GCHandle.ToIntPtr(handle));
+                if (ret != GPResult.GP_NO_ERROR)
+                {
+                    throw new GPException(ret);
+                }
+            }
         }
 
         /// <summary>
