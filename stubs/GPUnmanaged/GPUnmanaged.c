@@ -10,11 +10,10 @@
 enum { GP_NO_ERROR, GP_MEMORY_ERROR, GP_PARAMETER_ERROR, GP_NETWORK_ERROR, GP_SERVER_ERROR };
 enum { GP_INFO_CACHING = (1 << 8) + 0, GP_SIMULATION = (1 << 8) + 1 };
 enum { GP_BIRTHDAY = (7 << 8) + 10, GP_SEX = (7 << 8) + 11, GP_MALE = (5 << 8) + 0, GP_PAT = (5 << 8) + 2 };
+enum { GP_TRANSFER_SEND_REQUEST = (8 << 8) + 0, GP_FILE_SKIP = (8 << 8) + 14 };
 
 /* The low bytes of the GPInfo items that take a number (group 7). */
 static const int numberItems[] = { 6, 11, 12, 13, 14, 16, 18, 19, 20, 21, 24, 25, 26, 27, 28, 29, 30 };
-
-enum { GP_TRANSFER_SEND_REQUEST = (8 << 8) + 0, GP_FILE_SKIP = (8 << 8) + 14 };
 
 /* The callback kinds, numbered as GPConn registers them, and the inbox line that raises each. */
 enum { ERROR, BUDDY_REQUEST, BUDDY_STATUS, BUDDY_UTM, BUDDY_MESSAGE, BUDDY_AUTH, GAME_INVITE, TRANSFER, KINDS };
