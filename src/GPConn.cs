@@ -255,7 +255,7 @@ namespace BelbeTia.CALTATO
         {
             // The native handle slot holds a pointer, so it is allocated and zeroed at pointer size.
             conn = (IntPtr*)Marshal.AllocHGlobal(IntPtr.Size);
-            (*conn) = IntPtr.Zero;
+            *conn = IntPtr.Zero;
             // The global callbacks find this GPConn again through the handle.
             handle = GCHandle.Alloc(this);
             for (int kind = 0; kind < nativeCallbacks.Length; kind++)
@@ -275,7 +275,7 @@ namespace BelbeTia.CALTATO
         public unsafe void Destroy()
         {
             /* dispose of gpc memory */
-            if (conn != (void*)null)
+            if (conn != null)
             {
                 // The native connection is torn down before its slot is freed, since gpDestroy
                 // still reads through conn.
